@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using RandomMap;
 
-public partial class RMScript : RandomMap
+public partial class RMScript : RandomMap.RandomMap
 {
     public Dictionary<string, TerrainData> terrainList = new Dictionary<string, TerrainData>();
 

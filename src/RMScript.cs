@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using RandomMap;
 
-public partial class RMScript : RandomMap {
+public partial class RMScript : RandomMap.RandomMap {
     /// <summary>
     /// Builds one enemy camp: places a factory unit inside spawnArea, then creates triggers that
     /// deploy strDeployUnit at the factory on a timer and march the deploy army to strTargetLoc.
