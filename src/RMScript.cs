@@ -26,6 +26,7 @@ public partial class RMScript : RandomMap.RandomMap {
         string strTriggerLocation = null;
         int nMoveTriggerIndex = -1;
         int nSpawnTriggerIndex = -1;
+        int nCycleTriggerIndex = -1;
         int nGroupArmyId = -1;
 
         // A caller-supplied army lets several camps feed one formation; -1 means this camp gets
@@ -84,15 +85,15 @@ public partial class RMScript : RandomMap.RandomMap {
             // get distracted are pushed toward the target again.
             if (bForceArmy)
             {
-                CreateTrigger(prefixString + m_CurrentCampIndex + "_TRIGGER_LOOP", false, false, true);
+                nCycleTriggerIndex = CreateTrigger(prefixString + m_CurrentCampIndex + "_TRIGGER_LOOP", false, false, true);
                 TriggerCondition_Timer(19.0f);
                 TriggerEffect_ArmyMove(playerID, nFormationArmyId, strTargetLoc, "true");
             }
 
             // The move trigger has no condition of its own; it only runs when the spawn trigger
-            // fires it.
+            // fires it; the move starts the loop trigger, if there is one.
             nMoveTriggerIndex = CreateTrigger(prefixString + m_CurrentCampIndex + "_TRIGGER_MOVE", false, false);
-            TriggerEffect_ArmyMove(playerID, nFormationArmyId, strTargetLoc, "true");
+            TriggerEffect_ArmyMove(playerID, nFormationArmyId, strTargetLoc, "true", nCycleTriggerIndex);
         }
 
         // the spawn trigger, which reruns after spawning whether or not the unit was a the goal
@@ -108,9 +109,7 @@ public partial class RMScript : RandomMap.RandomMap {
 
         if (MaintainCount > 0)
         {
-            // "<=" allows one extra unit once the count reaches MaintainCount; the at-location
-            // variant uses "<" instead.
-            TriggerCondition_PlayerUnitCount(playerID, strDeployUnit, "<=", MaintainCount);
+            TriggerCondition_PlayerUnitCount(playerID, strDeployUnit, "<", MaintainCount);
         }
 
         if (!String.IsNullOrEmpty(strReqQuestVar))
