@@ -116,9 +116,8 @@ public partial class RMScript : RandomMap.RandomMap {
         {
             TriggerCondition_QuestVarCheck(strReqQuestVar, "==", 0);
         }
-        // 180 matches m_MaxPopAllowed, so camps stop deploying near the population cap; change
-        // both together.
-        TriggerCondition_PlayerPopulation(playerID, "<", 180);
+        // Camps stop deploying near the population cap.
+        TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
         // Setting the ATTACK_COMPLETE quest variable to anything but 0 halts every camp at once.
         TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
 
@@ -265,7 +264,7 @@ public partial class RMScript : RandomMap.RandomMap {
         {
             TriggerCondition_QuestVarCheck(strReqQuestVar, "==", 0);
         }
-        TriggerCondition_PlayerPopulation(playerID, "<", 180);
+        TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
         TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
 
         TriggerEffect_ArmyDeploy(playerID, nFormationArmyId, strDeployUnit, strTriggerLocation, 1, strTriggerState);

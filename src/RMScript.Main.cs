@@ -277,15 +277,15 @@ public partial class RMScript : RandomMap.RandomMap
         // does not collide.
         CreateTrigger("P" + PlayerID + "_SetUpAgeBuildings", true, true, false, 4, false, false);
 
-        // Only players 1 and 3 get fixed spots; for any other ID these stay empty.
+        // Only the human and co-op players get fixed spots; for any other ID these stay empty.
         string tiantanLocation = "";
         string huabuLocation = "";
-        if (PlayerID == 1)
+        if (PlayerID == m_HumanPlayerID)
         {
             tiantanLocation = GetTriggerLocationString(188, 82);
             huabuLocation = GetTriggerLocationString(188, 74);
         }
-        else if (PlayerID == 3)
+        else if (PlayerID == m_CoOpHumanPlayerID)
         {
             tiantanLocation = GetTriggerLocationString(188, 147);
             huabuLocation = GetTriggerLocationString(188, 139);
