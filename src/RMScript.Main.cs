@@ -224,7 +224,7 @@ public partial class RMScript : RandomMap.RandomMap
         //Quest class
         Class questClass = new Class("questTargets");
         // Unused: the quest class is passed to PostInitSetup, which uses it for nothing.
-        Constraint questTargetResidentialConstraint = new ClassDistanceConstraint("quest target constraint", questClass, 30);
+        Constraint questTargetConstraint = new ClassDistanceConstraint("quest target constraint", questClass, 30);
         ExternalObjectSet questObjs = PlaceExternalObjects(questClass, 0);
 
         UtilsGT_Init();
@@ -254,7 +254,7 @@ public partial class RMScript : RandomMap.RandomMap
     {
     }
 
-    private void PostInitSetup(Class cSpawnerClass, ExternalObjectSet objSet)
+    private void PostInitSetup(Class cQuestClass, ExternalObjectSet objSet)
     {
         TechLevelSet techLevelSet = new TechLevelSet();
         // Brings the humans to age 3 at time 0 instead of making them research up.
@@ -278,17 +278,17 @@ public partial class RMScript : RandomMap.RandomMap
         CreateTrigger("P" + PlayerID + "_SetUpAgeBuildings", true, true, false, 4, false, false);
 
         // Only the human and co-op players get fixed spots; for any other ID these stay empty.
-        string tiantanLocation = "";
-        string huabuLocation = "";
+        string firstBuildingLocation = "";
+        string secondBuildingLocation = "";
         if (PlayerID == m_HumanPlayerID)
         {
-            tiantanLocation = GetTriggerLocationString(188, 82);
-            huabuLocation = GetTriggerLocationString(188, 74);
+            firstBuildingLocation = GetTriggerLocationString(188, 82);
+            secondBuildingLocation = GetTriggerLocationString(188, 74);
         }
         else if (PlayerID == m_CoOpHumanPlayerID)
         {
-            tiantanLocation = GetTriggerLocationString(188, 147);
-            huabuLocation = GetTriggerLocationString(188, 139);
+            firstBuildingLocation = GetTriggerLocationString(188, 147);
+            secondBuildingLocation = GetTriggerLocationString(188, 139);
         }
 
         // The civ is matched by substring, so any civ name containing "Eg" or "Ba" takes that
@@ -296,14 +296,14 @@ public partial class RMScript : RandomMap.RandomMap
         if(playerCiv.Contains("Eg"))
         {
             //give the player some age locked buildings
-            TriggerEffect_UnitCreate(PlayerID, "Eg_Bldg_Temple1", tiantanLocation);
-            TriggerEffect_UnitCreate(PlayerID, "Eg_Bldg_Temple2", huabuLocation);
+            TriggerEffect_UnitCreate(PlayerID, "Eg_Bldg_Temple1", firstBuildingLocation);
+            TriggerEffect_UnitCreate(PlayerID, "Eg_Bldg_Temple2", secondBuildingLocation);
         }
         else if(playerCiv.Contains("Ba"))
         {
             //give the player some age locked buildings
             //babylon gets the shrines/ziggurats
-            TriggerEffect_UnitCreate(PlayerID, "Ba_Bldg_Ziggurat", tiantanLocation);
+            TriggerEffect_UnitCreate(PlayerID, "Ba_Bldg_Ziggurat", firstBuildingLocation);
         }
     }
 }
